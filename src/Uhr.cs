@@ -1,0 +1,101 @@
+using System.Threading;
+
+namespace CppCLRWinformsProjekt
+{
+    /// <summary>
+    /// Counts down minuten and sekunden on its own thread, one step per delay milliseconds, and
+    /// pushes each value to Form1.
+    /// </summary>
+    public class Uhr
+    {
+        public int minuten;
+        public int sekunden;
+        public int hours;
+        public bool aktiv;
+        public bool pausiert;
+        public bool alarmm;
+        public bool alarmAusgabe;
+        public int delay;
+
+        public Uhr()
+        {
+            this.minuten = 0;
+            this.sekunden = 0;
+            this.hours = 0;
+            this.delay = 1000;
+            this.aktiv = false;
+            this.pausiert = false;
+            this.alarmm = false;
+            this.alarmAusgabe = false;
+        }
+
+        /// <summary>
+        /// A paused clock keeps its thread; only a start from the stopped state creates one.
+        /// </summary>
+        public void start()
+        {
+            if (this.pausiert == true)
+            {
+                this.pausiert = false;
+            }
+            else
+            {
+                this.aktiv = true;
+                Thread thread = new Thread(new ThreadStart(this.zeitfluss));
+                thread.Start();
+            }
+        }
+
+        public void stop()
+        {
+            // Clearing aktiv ends the zeitfluss loop at its next check.
+            this.aktiv = false;
+            this.pausiert = false;
+            this.hours = 0;
+            this.minuten = 0;
+            this.sekunden = 0;
+        }
+
+        public void pause()
+        {
+            this.pausiert = true;
+        }
+
+        public void zeitfluss()
+        {
+            while (this.aktiv)
+            {
+                if (this.pausiert == false)
+                {
+                    // Borrows a minute when sekunden is 0, so 2:00 becomes 1:59.
+                    if (this.sekunden == 0)
+                    {
+                        this.sekunden = 59;
+                        this.minuten--;
+                    }
+                    else
+                    {
+                        this.sekunden -= 1;
+                        if (this.sekunden == 0 && this.minuten == 0)
+                        {
+                            // Runs on the counting thread, so the 00:00 update waits for its
+                            // five-second sleep.
+                            this.alarmAnzeige();
+                        }
+                    }
+                    // Invoke waits for SetText, which stops the clock at 00:00, so aktiv is
+                    // already false when the loop checks again.
+                    Form1.uhrLabel.Invoke(Form1.anzeigeDelegate, this.minuten, this.sekunden);
+                    Thread.Sleep(this.delay);
+                }
+            }
+        }
+
+        public void alarmAnzeige()
+        {
+            this.alarmAusgabe = true;
+            Thread.Sleep(5000);
+            this.alarmAusgabe = false;
+        }
+    }
+}
