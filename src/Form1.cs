@@ -272,13 +272,13 @@ namespace CppCLRWinformsProjekt
                 this.lblTimer.Text += "0";
             }
             this.lblTimer.Text += sekunden;
-            // At 00:00 marks the alarm in dark red and stops through the Stopp button, which ends
-            // the counting loop and resets the controls.
+            // At 00:00 stops through the Stopp button, which ends the counting loop and resets the
+            // controls, then marks the alarm in dark red, after setTimer has painted it black.
             if (((minuten == 0) && (sekunden == 0)) || ((minuten == 59) && (sekunden == 59)))
             {
+                this.btnStopp.PerformClick();
                 Color c = Color.DarkRed;
                 this.lblTimer.ForeColor = c;
-                this.btnStopp.PerformClick();
             }
         }
 

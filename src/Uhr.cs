@@ -67,20 +67,22 @@ namespace CppCLRWinformsProjekt
             {
                 if (this.pausiert == false)
                 {
-                    // Borrows a minute when sekunden is 0, so 2:00 becomes 1:59.
+                    // Borrows a minute when sekunden is 0, so 2:00 becomes 1:59; from minute 0 it
+                    // gives 59:59, which SetText takes as the alarm.
                     if (this.sekunden == 0)
                     {
                         this.sekunden = 59;
-                        this.minuten--;
+                        this.minuten = (this.minuten == 0) ? 59 : (this.minuten - 1);
                     }
                     else
                     {
                         this.sekunden -= 1;
                         if (this.sekunden == 0 && this.minuten == 0)
                         {
-                            // Runs on the counting thread, so the 00:00 update waits for its
-                            // five-second sleep.
-                            this.alarmAnzeige();
+                            // On a thread of its own, so its five-second sleep does not hold
+                            // back the 00:00 update.
+                            Thread alarm = new Thread(new ThreadStart(this.alarmAnzeige));
+                            alarm.Start();
                         }
                     }
                     // Invoke waits for SetText, which stops the clock at 00:00, so aktiv is

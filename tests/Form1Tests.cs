@@ -128,5 +128,35 @@ namespace CppCLRWinformsProjekt.Tests
             Assert.Equal("Pause", this.Control<Button>("btnPause").Text);
             Assert.False(WaitFor(() => this.Timer != "00:00", 1500), this.Timer);
         }
+
+        [Fact]
+        public void AlarmAtZeroStopsAndStaysDarkRedUntilTheTimeIsSetAgain()
+        {
+            this.Start(0, 2);
+            Assert.True(WaitFor(() => this.Control<Button>("btnStart").Enabled, 3000), this.Timer);
+            Assert.Equal("00:00", this.Timer);
+            Assert.Equal(Color.DarkRed, this.Control<Label>("lblTimer").ForeColor);
+            Assert.True(this.Control<GroupBox>("gbZeiteinstellen").Visible);
+            Assert.False(this.Control<Button>("btnPause").Enabled);
+            Assert.False(this.Control<Button>("btnStopp").Enabled);
+            Assert.False(WaitFor(() => this.Control<Label>("lblTimer").ForeColor != Color.DarkRed, 1200));
+
+            this.Control<NumericUpDown>("nudSekunden").Value = 4;
+            Assert.Equal(Color.Black, this.Control<Label>("lblTimer").ForeColor);
+        }
+
+        [Fact]
+        public void StartAtZeroEndsAtOnceInTheAlarm()
+        {
+            Label timer = this.Control<Label>("lblTimer");
+            string angezeigt = "";
+            timer.TextChanged += (sender, e) => angezeigt += timer.Text + " ";
+
+            this.Start(0, 0);
+            Assert.True(WaitFor(() => this.Control<Button>("btnStart").Enabled, 500), angezeigt);
+            Assert.Equal("00:00", this.Timer);
+            Assert.Equal(Color.DarkRed, timer.ForeColor);
+            Assert.False(WaitFor(() => angezeigt.Contains("-"), 1200), angezeigt);
+        }
     }
 }
