@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using CppCLRWinformsProjekt;
 using Xunit;
 
 namespace CppCLRWinformsProjekt.Tests
