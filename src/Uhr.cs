@@ -16,6 +16,7 @@ namespace CppCLRWinformsProjekt
         public bool alarmm;
         public bool alarmAusgabe;
         public int delay;
+        private Thread thread;
 
         public Uhr()
         {
@@ -41,8 +42,8 @@ namespace CppCLRWinformsProjekt
             else
             {
                 this.aktiv = true;
-                Thread thread = new Thread(new ThreadStart(this.zeitfluss));
-                thread.Start();
+                this.thread = new Thread(new ThreadStart(this.zeitfluss));
+                this.thread.Start();
             }
         }
 
@@ -63,7 +64,9 @@ namespace CppCLRWinformsProjekt
 
         public void zeitfluss()
         {
-            while (this.aktiv)
+            // A thread still asleep from before a stop ends here, even when a new start has set
+            // aktiv again.
+            while (this.aktiv && this.thread == Thread.CurrentThread)
             {
                 if (this.pausiert == false)
                 {

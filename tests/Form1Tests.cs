@@ -126,6 +126,13 @@ namespace CppCLRWinformsProjekt.Tests
             Assert.False(this.Control<Button>("btnStopp").Enabled);
             Assert.Equal("Pause", this.Control<Button>("btnPause").Text);
             Assert.False(WaitFor(() => this.Timer != "00:00", 1500), this.Timer);
+
+            // Started again within the second, the clock still takes one step a second.
+            this.Start(1, 0);
+            Assert.True(WaitFor(() => this.Timer == "00:59", 500), this.Timer);
+            this.Control<Button>("btnStopp").PerformClick();
+            this.Start(1, 0);
+            Assert.False(WaitFor(() => this.Timer == "00:57", 1500), this.Timer);
         }
 
         [Fact]
