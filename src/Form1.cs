@@ -62,6 +62,8 @@ namespace CppCLRWinformsProjekt
         {
             if (disposing)
             {
+                // Ends the counting thread, which would otherwise keep running without the window.
+                this.meineUhr.stop();
                 try
                 {
                     this.DisposeComponents();

@@ -24,7 +24,7 @@ namespace CppCLRWinformsProjekt.Tests
 
         public void Dispose()
         {
-            if (this.Control<Button>("btnStopp").Enabled)
+            if (!this.form.IsDisposed && this.Control<Button>("btnStopp").Enabled)
             {
                 this.Control<Button>("btnStopp").PerformClick();
             }
@@ -91,6 +91,16 @@ namespace CppCLRWinformsProjekt.Tests
             Stopwatch schritt = Stopwatch.StartNew();
             Assert.True(WaitFor(() => this.Timer == "00:01", 1500), this.Timer);
             Assert.InRange(schritt.ElapsedMilliseconds, 800, 1500);
+
+            // A clock still counting after the window closes calls Invoke on its label at the
+            // next step, which throws on the counting thread.
+            Exception fehler = null;
+            UnhandledExceptionEventHandler melden = (sender, e) => fehler = (Exception)e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += melden;
+            this.form.Close();
+            Thread.Sleep(1500);
+            AppDomain.CurrentDomain.UnhandledException -= melden;
+            Assert.Null(fehler);
         }
 
         [Fact]
