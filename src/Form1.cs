@@ -235,15 +235,14 @@ namespace CppCLRWinformsProjekt
         /// </summary>
         private void setTimer()
         {
-            int aktuelleZeit = 10;
             this.lblTimer.Text = "";
-            if (this.nudMinuten.Value < aktuelleZeit)
+            if (this.nudMinuten.Value < 10)
             {
                 this.lblTimer.Text = "0";
             }
             this.lblTimer.Text += this.nudMinuten.Value;
             this.lblTimer.Text += ":";
-            if (this.nudSekunden.Value < aktuelleZeit)
+            if (this.nudSekunden.Value < 10)
             {
                 this.lblTimer.Text += "0";
             }
