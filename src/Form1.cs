@@ -48,10 +48,9 @@ namespace CppCLRWinformsProjekt
 
         private void DisposeComponents()
         {
-            System.ComponentModel.Container container = this.components;
-            if (container != null)
+            if (this.components != null)
             {
-                container.Dispose();
+                this.components.Dispose();
             }
         }
 
@@ -247,8 +246,7 @@ namespace CppCLRWinformsProjekt
                 this.lblTimer.Text += "0";
             }
             this.lblTimer.Text += this.nudSekunden.Value;
-            Color newColor = Color.Black;
-            this.lblTimer.ForeColor = newColor;
+            this.lblTimer.ForeColor = Color.Black;
         }
 
         private void nudMinuten_ValueChanged(object sender, EventArgs e)
@@ -278,8 +276,7 @@ namespace CppCLRWinformsProjekt
             if (((minuten == 0) && (sekunden == 0)) || ((minuten == 59) && (sekunden == 59)))
             {
                 this.btnStopp.PerformClick();
-                Color c = Color.DarkRed;
-                this.lblTimer.ForeColor = c;
+                this.lblTimer.ForeColor = Color.DarkRed;
             }
         }
 
@@ -301,13 +298,11 @@ namespace CppCLRWinformsProjekt
             this.btnStart.Enabled = false;
             this.btnStopp.Enabled = true;
             this.btnPause.Enabled = true;
-            Color newColor = Color.Black;
-            this.lblTimer.ForeColor = newColor;
+            this.lblTimer.ForeColor = Color.Black;
         }
 
         private void btnStopp_Click(object sender, EventArgs e)
         {
-            int laufzeit = 0;
             this.meineUhr.stop();
             this.lblTimer.Text = "00:00";
             this.btnPause.Enabled = false;
@@ -317,8 +312,8 @@ namespace CppCLRWinformsProjekt
             this.gbZeiteinstellen.Visible = true;
             // Zeroing the inputs raises ValueChanged only when they differ, which redraws the
             // label through setTimer.
-            this.nudMinuten.Value = laufzeit;
-            this.nudSekunden.Value = laufzeit;
+            this.nudMinuten.Value = 0;
+            this.nudSekunden.Value = 0;
         }
 
         /// <summary>
